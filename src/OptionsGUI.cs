@@ -1,0 +1,73 @@
+using UnityEngine;
+using System;
+using Boo.Lang;
+#pragma warning disable 219
+#pragma warning disable 414
+[Serializable]
+public partial class OptionsGUI : MonoBehaviour
+{
+    public GUIStyle emptyStyle;
+    public GUIStyle buttonStyle;
+    public GUIStyle textStyle;
+
+    /// <summary>
+    /// Draws the options screen over state 32; each mute row is an invisible button over the form,
+    /// with a strike texture drawn when that channel is muted.
+    /// </summary>
+    public virtual void optionsGUI()
+    {
+        MainMenu.background(32);
+        GUI.DrawTexture(new Rect(142, -135, 675, 675), ((Texture2D)(Resources.Load("Guis/option_form", typeof(Texture2D)))));
+        if (GUI.Button(new Rect(214, 238, 300, 100), string.Empty, emptyStyle))
+        {
+            OptionsManager.toggleMuteSFX();
+            MainMenu.playButtonSound();
+        }
+        if (GUI.Button(new Rect(214, 349, 300, 100), string.Empty, emptyStyle))
+        {
+            OptionsManager.toggleMuteMusic();
+            MainMenu.playButtonSound();
+        }
+        if (OptionsManager.isSFXMuted())
+        {
+            GUI.DrawTexture(new Rect(350, 260, 200, 50), ((Texture2D)(Resources.Load("Guis/HUD_risco_OPTIONS", typeof(Texture2D)))));
+        }
+        if (OptionsManager.isMusicMuted())
+        {
+            GUI.DrawTexture(new Rect(350, 370, 200, 50), ((Texture2D)(Resources.Load("Guis/HUD_risco_OPTIONS", typeof(Texture2D)))));
+        }
+        if (GUI.Button(new Rect(740, 450, 230, 70), I18n.T("back"), buttonStyle))
+        {
+            MainMenu.playButtonSound();
+            backs();
+        }
+    }
+
+    public virtual void Update()
+    {
+        if (MainMenu.onState(32) && Input.GetKeyUp(KeyCode.Escape))
+        {
+            backs();
+        }
+    }
+
+    /// <summary>
+    /// Leaves options: when options is the only open state it returns to the main menu, otherwise
+    /// it pops back to whatever screen opened it, such as pause.
+    /// </summary>
+    public virtual void backs()
+    {
+        if (MainMenu.onlyOnState(32))
+        {
+            MainMenu.changeStateTo(GUIStates.MainMenu);
+        }
+        else
+        {
+            MainMenu.removeState(32);
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}

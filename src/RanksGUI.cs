@@ -1,0 +1,64 @@
+using UnityEngine;
+using System;
+using Boo.Lang;
+#pragma warning disable 219
+#pragma warning disable 414
+[Serializable]
+public partial class RanksGUI : MonoBehaviour
+{
+    public GUIStyle buttonStyle;
+    public GUIStyle textStyle;
+    private float scroll_velocity;
+    private float inertia_duration;
+    private float time_touch_phase_ended;
+    private float touch_delta_start;
+    private float touch_start_time;
+    private float touch_delta_time;
+    private float touch_delta;
+
+    public RanksGUI()
+    {
+        inertia_duration = 3;
+    }
+    private Vector2 scroll_position;
+    
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+        // Escape only leaves the rank list when no other screen is stacked on top.
+        if (MainMenu.onlyOnState(256))
+        {
+            if (Input.GetKeyUp(KeyCode.Escape))
+            {
+                MainMenu.changeStateTo(GUIStates.MainMenu);
+            }
+        }
+    }
+
+    public virtual void ranksGUI()
+    {
+        MainMenu.background(8);
+        touchControl();
+        // The rank image is 3500 pixels tall inside a 960 by 540 view, so only scroll_position
+        // moves it.
+        scroll_position = GUI.BeginScrollView(new Rect(0, 0, 960, 540), scroll_position, new Rect(0, 0, 960, 3500), GUIStyle.none, GUIStyle.none);
+        GUI.DrawTexture(new Rect(0, 0, 960, 3500), ((Texture2D)(Resources.Load(I18n.T("all_ranks"), typeof(Texture2D)))));
+        GUI.EndScrollView();
+        if (GUI.Button(new Rect(740, 450, 230, 70), I18n.T("back"), buttonStyle))
+        {
+            MainMenu.changeStateTo(GUIStates.MainMenu);
+            MainMenu.playButtonSound();
+        }
+    }
+
+    public virtual void touchControl()
+    {
+    }
+
+    public virtual void Main()
+    {
+    }
+}
