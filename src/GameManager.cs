@@ -39,6 +39,15 @@ public enum Players
     CPU
 }
 
+public enum AvatarType
+{
+    heavy,
+    infantry,
+    panzer,
+    smoker,
+    badass
+}
+
 public enum AI_Mode
 {
     easy,

@@ -179,7 +179,7 @@ public class I18n : MonoBehaviour {
 	/// A key missing from the table is returned unchanged as the text, so callers must pass a
 	/// string key or the cast throws.
 	/// </summary>
-	public static string T(object key, string[] @params) {
+	public static string T(object key, params string[] @params) {
 		string lang = getLanguage();
 		Hashtable dic = getDictionary(lang);
 		// The key is looked up in the table for the device's system language on every call.

@@ -36,7 +36,7 @@ public partial class PosterGUI : MonoBehaviour
         {
             image_name = "poster_1";
         }
-        image_name = ((player.getAvatar() == Avatar.robot) ? "poster_4" : image_name);
+        image_name = ((player.getAvatar() == (int)AvatarType.badass) ? "poster_4" : image_name);
         GUI.DrawTexture(new Rect(0, 0, 960, 540), ((Texture)(Resources.Load("Guis/loading/" + image_name))));
     }
 

@@ -85,7 +85,7 @@ public class Table : MonoBehaviour {
 			}	
 		}
 		
-		if(MainMenu.onState(MainMenu.GameState.ESP32D) || MainMenu.onState(MainMenu.GameState.ESP32D,false)) MusicManager.playUnique("SFX/FX/stones_falling");
+		if(MainMenu.onState((int)GUIStates.Battle) || MainMenu.onState((int)GUIStates.Battle,false)) MusicManager.playUnique("SFX/FX/stones_falling");
 		
 		// The shake and the ready flag wait half a second after spawning, so selections are
 		// refused until the stones have landed.
@@ -137,7 +137,7 @@ public class Table : MonoBehaviour {
 	
 	public IEnumerator selectStone(int stoneIndex ){
 		// Selections are ignored while the matching manager is not ready for a player.
-		if(matchingManager.isPlayerReady() == false) yield break;
+		if(!Boo.Lang.Runtime.RuntimeServices.ToBool(matchingManager.isPlayerReady())) yield break;
 		if(stoneIndex < 0) yield break;
 		MusicManager.play("SFX/FX/turning_stone_metal");
 		Stone stone = (Stone)_table_stones_instances[stoneIndex].GetComponent(typeof(Stone));
@@ -151,11 +151,11 @@ public class Table : MonoBehaviour {
 				MatchState match = matchingManager.selected(stone);
 				// The CPU's pair resolves after 1 second; any other player waits 2 seconds before
 				// the stones are assigned or flipped back.
-				Matchings.Players c_player = MatchingManager.getCurrentPlayer();
+				Players c_player = MatchingManager.getCurrentPlayer();
 				selectedStones.Push(stone);	
 				
 				if(match == MatchState.Matched){
-					if(c_player != Matchings.Players.CPU)
+					if(c_player != Players.CPU)
 						yield return new WaitForSeconds(2);
 					else yield return new WaitForSeconds(1);
 					_assignStones(player);
@@ -164,7 +164,7 @@ public class Table : MonoBehaviour {
 					selectedStones.Clear();
 				}
 				else if(match == MatchState.Mismatched) {
-					if(c_player != Matchings.Players.CPU)
+					if(c_player != Players.CPU)
 						yield return new WaitForSeconds(2);
 					else yield return new WaitForSeconds(1);
 					
@@ -175,7 +175,7 @@ public class Table : MonoBehaviour {
 		}	
 	}
 	
-	public void playAnimation(Matchings.Players pid, bool play){
+	public void playAnimation(Players pid, bool play){
 		
 		foreach(GameObject stoneGO in _table_stones_instances){
 			if(stoneGO != null){
@@ -196,7 +196,7 @@ public class Table : MonoBehaviour {
 		}	
 	}
 	
-	public void modifyStones(Matchings.Players pid, Stone.stone_type modifier){
+	public void modifyStones(Players pid, stone_type modifier){
 		
 		// Unlike playAnimation, this loop does not skip destroyed entries.
 		foreach(GameObject stoneGO in _table_stones_instances)

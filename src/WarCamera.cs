@@ -47,7 +47,7 @@ public class WarCamera : MonoBehaviour {
 		
 		shake_intensity = .05f;
         shake_decay = 0.002f;		
-		// The explosion sound plays only in the ESP32D state, on about 70% of shakes.
-		if(MainMenu.onState(MainMenu.GameState.ESP32D) && Random.Range (0f,100.0f) < 70f) MusicManager.playUnique("SFX/FX/far_explosion");
+		// The explosion sound plays only in the battle state, on about 70% of shakes.
+		if(MainMenu.onState((int)GUIStates.Battle) && Random.Range (0f,100.0f) < 70f) MusicManager.playUnique("SFX/FX/far_explosion");
 	}
 }
