@@ -56,6 +56,8 @@ public partial class RanksGUI : MonoBehaviour
 
     public virtual void touchControl()
     {
+        TutorialGUI.scrollByTouch(ref scroll_position, ref scroll_velocity, ref time_touch_phase_ended, ref touch_delta_start,
+            ref touch_start_time, ref touch_delta_time, ref touch_delta, inertia_duration);
     }
 
     public virtual void Main()

@@ -140,6 +140,18 @@ public partial class TutorialGUI : MonoBehaviour
 
     public virtual void touchControl()
     {
+        scrollByTouch(ref scroll_position, ref scroll_velocity, ref time_touch_phase_ended, ref touch_delta_start,
+            ref touch_start_time, ref touch_delta_time, ref touch_delta, inertia_duration);
+    }
+
+    /// <summary>
+    /// Touch scrolling with inertia, on the caller's own fields (RanksGUI uses it too): a drag moves
+    /// the view by half the finger's travel; a flick keeps it moving, easing to a stop.
+    /// </summary>
+    public static void scrollByTouch(ref Vector2 scroll_position, ref float scroll_velocity, ref float time_touch_phase_ended,
+        ref float touch_delta_start, ref float touch_start_time, ref float touch_delta_time, ref float touch_delta,
+        float inertia_duration)
+    {
         if (Input.touchCount > 0)
         {
             Touch touch = Input.GetTouch(0);

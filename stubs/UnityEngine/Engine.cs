@@ -10,6 +10,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 
 namespace UnityEngine
 {
@@ -31,17 +32,31 @@ namespace UnityEngine
 
         public static void AddScene(int number, Action build) { scenes[number] = build; }
 
+        static List<KeyValuePair<FieldInfo, object>> firstValues;
+
         /// <summary>
-        /// Starts a fresh run, as entering play mode does: the statics of the game's assembly are set
-        /// back to their first values, then scene 0 is loaded and one frame is run.
+        /// Starts a fresh run, as entering play mode does: the statics of the game's assembly get
+        /// back their first values (read from a fresh load of it; an object is made anew by its
+        /// type's constructor), then scene 0 is loaded and one frame is run.
         /// </summary>
         public static void Boot(Assembly game)
         {
-            foreach (Type t in game.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            if (firstValues == null)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+                firstValues = new List<KeyValuePair<FieldInfo, object>>();
+                Assembly fresh = new AssemblyLoadContext("fresh", true).LoadFromAssemblyPath(game.Location);
+                foreach (Type t in game.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            firstValues.Add(new KeyValuePair<FieldInfo, object>(f, fresh.GetType(t.FullName)
+                                .GetField(f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null)));
+            }
+            foreach (KeyValuePair<FieldInfo, object> p in firstValues)
+            {
+                object v = p.Value;
+                if (v != null && v.GetType().IsEnum) v = Enum.ToObject(p.Key.FieldType, v);
+                else if (v != null && !(v is string) && !v.GetType().IsValueType) v = Activator.CreateInstance(v.GetType());
+                p.Key.SetValue(null, v);
             }
             objects.Clear();
             frame = 0;

@@ -271,7 +271,7 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        internal AnimationClip clip;
+        public AnimationClip clip { get; internal set; }
         internal bool playing;
         internal float queuedFor = -1;
         public string name;
