@@ -14,13 +14,16 @@ public static class Play
     public static readonly string dir = Path.Combine(Path.GetTempPath(), "war-memory-tests");
     public const string Red = "RGBA(1.000, 0.000, 0.000, 1.000)";
 
-    /// <summary>A fresh run with the given saved profile (none: a first run), stopped at scene 0.</summary>
+    /// <summary>
+    /// A fresh run with the given saved profile (none: a first run; "keep": the one saved last),
+    /// stopped at scene 0.
+    /// </summary>
     public static void Boot(string profile = null, int width = 960, int height = 540, SystemLanguage lang = SystemLanguage.English)
     {
         Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
         if (profile == null) File.Delete(DataIO.getPath());
-        else File.WriteAllText(DataIO.getPath(), profile.Replace('|', '\n'));
+        else if (profile != "keep") File.WriteAllText(DataIO.getPath(), profile.Replace('|', '\n'));
         Application.systemLanguage = lang;
         UnityEngine.Random.seed = 5;
         Console.SetError(TextWriter.Null);
@@ -49,10 +52,10 @@ public static class Play
 
     public static string Click(float x, float y) { return Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", x, y)); }
 
-    /// <summary>A click at a button's place as `look` shows it: its text or texture.</summary>
+    /// <summary>A click at a button's place as `look` shows it after a frame: its text or texture.</summary>
     public static string Press(string what)
     {
-        foreach (string line in Do("look").Split('\n'))
+        foreach (string line in Do("wait 0.02", "look").Split('\n'))
             if (line.StartsWith("gui button ") && line.TrimEnd().EndsWith(" " + what))
             {
                 string[] w = line.Split(' ');
