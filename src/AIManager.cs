@@ -179,7 +179,7 @@ public partial class AIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Random.Range with ints excludes its upper bound, so the last table index is never picked. A
+    /// Random.Range with ints excludes its upper bound, so the table size itself is the bound. A
     /// missing stone returns -1; otherwise it loops until it finds an available stone the AI does
     /// not remember.
     /// </summary>
@@ -189,7 +189,7 @@ public partial class AIManager : MonoBehaviour
         Stone rnd_stone = null;
         while (true)
         {
-            rnd_idx = UnityEngine.Random.Range(0, table.getTableSize() - 1);
+            rnd_idx = UnityEngine.Random.Range(0, table.getTableSize());
             rnd_stone = table.getStone(rnd_idx);
             if (!rnd_stone)
             {
