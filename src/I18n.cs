@@ -25,6 +25,7 @@ public class I18n : MonoBehaviour {
 
 		pt.Add("back", "Voltar");
 		pt.Add("resume", "Continuar");
+		pt.Add("continue", "Continuar");
 		pt.Add("exit", "Sair");
 		pt.Add("leave", "Deseja Sair?");
 		pt.Add("yes", "Sim");
@@ -92,6 +93,7 @@ public class I18n : MonoBehaviour {
 
 		en.Add("back", "Back");
 		en.Add("resume", "Resume");
+		en.Add("continue", "Continue");
 		en.Add("exit", "Exit");
 		en.Add("leave", "Sure you want to exit?");
 		en.Add("yes", "Yes");

@@ -115,7 +115,7 @@ public class JobTests
 
         p1.addExperience(15);
         Assert.Contains("\"you've been promoted!\"", Do("wait 0.1", "look"));
-        Press("\"continue\"");
+        Press("\"Continue\"");
         Assert.False(p1.hasLeveled());
         string after = Do("wait 0.1", "look");
         Assert.Contains("\"Pvt 1st Class\"", after);
