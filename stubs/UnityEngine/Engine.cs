@@ -228,7 +228,7 @@ namespace UnityEngine
             g.transform.rotation = src.rotation;
             g.transform.localScale = src.localScale;
             if (parent) parent.children.Add(g.transform);
-            typeof(Transform).GetField("_parent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(g.transform, parent);
+            g.transform._parent = parent;
             foreach (Component c in src.gameObject.components.Where(c => !(c is Transform)))
             {
                 Component copy = (Component)Activator.CreateInstance(c.GetType());

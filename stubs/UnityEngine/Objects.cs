@@ -138,7 +138,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
-        Transform _parent;
+        internal Transform _parent;
         internal List<Transform> children = new List<Transform>();
 
         public Vector3 position
