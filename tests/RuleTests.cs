@@ -76,15 +76,16 @@ public class RuleTests
     }
 
     [Fact]
-    public void CpuCanPickTheLastStoneOfTheTable()
+    public async Task CpuCanPickTheLastStoneOfTheTable()
     {
         Menu();
         Do("wait 1");
         Table table = Find<Table>();
+        AIManager ai = Find<AIManager>();
         for (int i = 0; i < 23; i++) table.getStone(i).setAvailable(false);
-        Task<int> pick = Task.Run(() => Find<AIManager>().pickRandom());
-        Assert.True(pick.Wait(5000));
-        Assert.Equal(23, pick.Result);
+        Task<int> pick = Task.Run(() => ai.pickRandom());
+        Assert.Same(pick, await Task.WhenAny(pick, Task.Delay(5000)));
+        Assert.Equal(23, await pick);
     }
 
     [Fact]

@@ -127,10 +127,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class AsyncOperation : YieldInstruction
-    {
-        public bool isDone;
-    }
+    public sealed class AsyncOperation : YieldInstruction { }
 
     /// <summary>Positions are kept relative to the parent; rotation and scale are not composed.</summary>
     public sealed class Transform : Component
@@ -253,7 +250,7 @@ namespace UnityEngine
         public void Play() { Console.WriteLine("sound " + (clip ? clip.path : "(none)")); }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public sealed class AnimationEvent
@@ -351,7 +348,7 @@ namespace UnityEngine
                 }
                 if (!s.playing) continue;
                 float from = s.time, to = from + dt * s.speed;
-                bool looping = s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong;
+                bool looping = s.wrapMode == WrapMode.Loop;
                 bool ends = !looping && (to >= s.length && s.speed > 0 || to <= 0 && s.speed < 0);
                 if (ends) to = s.speed > 0 ? s.length : 0;
                 foreach (AnimationEvent e in s.clip.events)

@@ -12,9 +12,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Backspace, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum SystemLanguage { English, Portuguese, Spanish, French, German, Unknown }
+    public enum KeyCode { None, Backspace, Escape, RightArrow, LeftArrow }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum SystemLanguage { English, Portuguese }
 
     public struct Touch
     {
