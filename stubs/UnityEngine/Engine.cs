@@ -62,6 +62,7 @@ namespace UnityEngine
             frame = 0;
             Time.time = 0;
             quit = false;
+            pendingLevel = -1;
             errors.Clear();
             Input.Clear();
             GUI.focus = null;
