@@ -58,7 +58,6 @@ namespace UnityEngine
                 else if (v != null && !(v is string) && !v.GetType().IsValueType) v = Activator.CreateInstance(v.GetType());
                 p.Key.SetValue(null, v);
             }
-            objects.Clear();
             frame = 0;
             Time.time = 0;
             quit = false;
