@@ -293,12 +293,17 @@ namespace UnityEngine
         {
             AnimationState s = this[name];
             if (s == null) return false;
+            Begin(s, mode);
+            return true;
+        }
+
+        void Begin(AnimationState s, PlayMode mode)
+        {
             foreach (AnimationState o in states)
                 if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.playing = false;
             s.playing = true;
             s.queuedFor = -1;
             s.weight = 1;
-            return true;
         }
 
         public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
@@ -339,13 +344,7 @@ namespace UnityEngine
         {
             foreach (AnimationState s in states.ToList())
             {
-                if (s.queuedFor >= 0 && Time.time >= s.queuedFor)
-                {
-                    foreach (AnimationState o in states) if (o != s && o.layer == s.layer) o.playing = false;
-                    s.queuedFor = -1;
-                    s.playing = true;
-                    s.weight = 1;
-                }
+                if (s.queuedFor >= 0 && Time.time >= s.queuedFor) Begin(s, PlayMode.StopSameLayer);
                 if (!s.playing) continue;
                 float from = s.time, to = from + dt * s.speed;
                 bool looping = s.wrapMode == WrapMode.Loop;
@@ -362,7 +361,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal IEnumerable<string> playing { get { return states.Where(s => s.playing).Select(s => s.name); } }
     }
 }
