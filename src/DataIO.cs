@@ -38,8 +38,12 @@ public class DataIO : MonoBehaviour {
 		return i < _lines.Length ? _lines[i] : null;
 	}
 
+	private long number(int i, long otherwise) {
+		return line(i) != null ? long.Parse(line(i)) : otherwise;
+	}
+
 	public virtual long getFileXP() {
-		return line(0) != null ? long.Parse(line(0)) : 0;
+		return number(0, 0);
 	}
 
 	public virtual string getFileRank() {
@@ -59,11 +63,11 @@ public class DataIO : MonoBehaviour {
 	}
 
 	public virtual long getSFXSound() {
-		return line(5) != null ? long.Parse(line(5)) : 1;
+		return number(5, 1);
 	}
 
 	public virtual long getMusicSound() {
-		return line(6) != null ? long.Parse(line(6)) : 1;
+		return number(6, 1);
 	}
 
 	public virtual void updateInfo(int xp, string rank, string name, string color, string avatar, bool sfx, bool music) {
