@@ -34,9 +34,9 @@ public class BattleGUI : MonoBehaviour {
 		Player p1 = gameManager.getPlayer(Players.P1), 
 			   p2;
 		if (gameManager.getGameMode()==GameMode.Single)
-			p2 = gameManager.getPlayer(Players.P2);
-		else
 			p2 = gameManager.getPlayer(Players.CPU);
+		else
+			p2 = gameManager.getPlayer(Players.P2);
 		int warProgress = battleManager.getWarProgress();
 		
 		// Portrait
