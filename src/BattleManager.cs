@@ -79,14 +79,14 @@ public partial class BattleManager : MonoBehaviour
 
     /// <summary>
     /// Experience drops by the triangular number of strongholds lost: 0 steps gives 25, 3 steps
-    /// gives 19, 5 gives 10.
+    /// gives 19, 5 gives 10, and more than 5 stay at 10.
     /// </summary>
     public virtual int experience()
     {
         int xp;
         if (stepsTaken > 5)
         {
-            xp = 25;
+            xp = 10;
         }
         else
         {
