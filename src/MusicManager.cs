@@ -28,15 +28,17 @@ public class MusicManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Paths containing "Music" follow the music mute and all others the SFX mute; a muted sound
-    /// returns null. Each sound gets its own object named after the path so stop can find it, and
-    /// one-shots destroy themselves after the clip length.
+    /// Paths containing "Music" follow the music mute and all others the SFX mute; a muted sound,
+    /// or one with no clip, returns null. Each sound gets its own object named after the path so
+    /// stop can find it, and one-shots destroy themselves after the clip length.
     /// </summary>
     static public AudioSource play(string sound, bool loop)
     {
         if ((sound.Contains("Music") && OptionsManager.isMusicMuted()) || (!sound.Contains("Music") && OptionsManager.isSFXMuted()))
             return null;
         AudioClip clip = Resources.Load(sound, typeof(AudioClip)) as AudioClip;
+        if (clip == null)
+            return null;
         GameObject go = new GameObject("Audio: " + sound);
         go.transform.position = Camera.main.transform.position;
         go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, go.transform.position.z - 1);

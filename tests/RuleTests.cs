@@ -70,6 +70,10 @@ public class RuleTests
         Assert.True(button);
         Do("wait 0.2");
         Assert.False(button);
+        ModelFX blank = (ModelFX)new GameObject("blank").AddComponent(typeof(ModelFX));
+        blank.sound = "";
+        blank.play();
+        Assert.Null(GameObject.Find("Audio: "));
         OptionsManager.muteSFX();
         Assert.Null(MusicManager.play("SFX/FX/button"));
         Assert.NotNull(MusicManager.play("SFX/Music/victory"));
@@ -86,6 +90,22 @@ public class RuleTests
         Task<int> pick = Task.Run(() => ai.pickRandom());
         Assert.Same(pick, await Task.WhenAny(pick, Task.Delay(5000)));
         Assert.Equal(23, await pick);
+    }
+
+    [Fact]
+    public void ALongWarGivesNoMoreExperienceThanAShortOne()
+    {
+        Menu();
+        Press("\"Single Player\"");
+        Do("wait 5");
+        BattleManager battle = Find<BattleManager>();
+        for (int i = 0; i < 6; i++)
+        {
+            battle.StartCoroutine(battle.destroyStrongHold(i % 2 == 0 ? Players.CPU : Players.P1));
+            Do("wait 0.5");
+        }
+        Assert.Equal(0, battle.getWarProgress());
+        Assert.Equal(10, battle.experience());
     }
 
     [Fact]
