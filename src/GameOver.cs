@@ -71,9 +71,9 @@ public class GameOver : MonoBehaviour {
 	}
 	
 	public virtual void drawRotate(Rect rect, Texture2D texture, float angle, Vector2 pivot) {
-		// The pivot lies left of and above the rect's corner. For a 400x400 rect at (250,70) with
-		// pivot 0.5, it is (50,-130).
-		Vector3 pivotVector = new Vector3(rect.x - rect.width*pivot.x , rect.y - rect.height*pivot.y, 1);
+		// The pivot is that share of the rect, e.g. its centre for 0.5, taken through the GUI matrix
+		// into the screen pixels that RotateAroundPivot works in.
+		Vector3 pivotVector = GUI.matrix.MultiplyPoint(new Vector3(rect.x + rect.width*pivot.x , rect.y + rect.height*pivot.y, 1));
 			
 		GUIUtility.RotateAroundPivot(angle, pivotVector);
 		GUI.DrawTexture(rect, texture);
