@@ -24,7 +24,8 @@ public class ExitGUI : MonoBehaviour
 		GUI.DrawTexture(new Rect(237f, 27f, 486f, 486f), (Texture)Resources.Load("GUIS/Poster_Sair"));
 		// Rotation applies only to the label and buttons below; the poster above was already drawn
 		// upright.
-		GUIUtility.RotateAroundPivot(-7f, new Vector2(237f, 27f));
+		Vector2 pivot = GUI.matrix.MultiplyPoint(new Vector3(237f, 27f, 0));
+		GUIUtility.RotateAroundPivot(-7f, pivot);
 		GUI.Label(new Rect(290f, 188f, 200f, 40f), I18n.T("leave"), textStyle);
 
 		if (GUI.Button(new Rect(237f, 345f, 200f, 40f), I18n.T("yes"), textStyle))
@@ -33,7 +34,7 @@ public class ExitGUI : MonoBehaviour
 			MainMenu.removeState(64);
 		// Undoes the -7 degree turn about the same pivot so GUI drawn after this returns to the
 		// unrotated matrix.
-		GUIUtility.RotateAroundPivot(7f, new Vector2(237f, 27f));
+		GUIUtility.RotateAroundPivot(7f, pivot);
 	}
 
 	public virtual void Main()

@@ -257,8 +257,8 @@ public class MainMenu : MonoBehaviour
 
 		string sdir = side ? "ESQ": "DIR";
 
-		// Default is the heavy photo and always the ESQ side, whatever side is asked for.
-		string imgString = "Guis/HUD_photo_heavy_ESQ";
+		// Default is the heavy photo, on the side asked for.
+		string imgString = "Guis/HUD_photo_heavy_"+sdir;
 		
 		Texture2D text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		
@@ -385,15 +385,15 @@ public class MainMenu : MonoBehaviour
 		if (avatarType < 4)
 			GUI.DrawTexture(centerScaleRect(new Rect(549+(74*avatarType),446,72,72),oksize), (Texture2D)Resources.Load("Guis/hud_OK_select_char", typeof(Texture2D)));
 
-		float sScale = getScreenScale();
+		// RotateAroundPivot works in screen pixels, so the canvas pivots go through the GUI matrix,
+		// with its screen scale and its centring and slide offsets.
+		Matrix4x4 canvas = GUI.matrix;
 
 		if (_needExpAnim){
 			levFXAng = (levFXAng+1)%360;
-			// RotateAroundPivot works in screen pixels, so the canvas pivot is multiplied by the
-			// screen scale.
-			GUIUtility.RotateAroundPivot(levFXAng,new Vector2(585*sScale,345*sScale));
+			GUIUtility.RotateAroundPivot(levFXAng,canvas.MultiplyPoint(new Vector3(585,345,0)));
 			GUI.DrawTexture(new Rect(485,245,200,200), (Texture2D)Resources.Load("Guis/hud_brilho", typeof(Texture2D)));
-			GUIUtility.RotateAroundPivot(-levFXAng,new Vector2(585*sScale,345*sScale));
+			GUIUtility.RotateAroundPivot(-levFXAng,canvas.MultiplyPoint(new Vector3(585,345,0)));
 		}
 
 		strokeText(new Rect(520,285,125,49), I18n.T("exp"), menuStyleMenor, menuStyleMenorStroke, 1);
@@ -418,11 +418,11 @@ public class MainMenu : MonoBehaviour
 		float gainedExp = victb-_lastExp;
 		if (_needExpAnim){
 			string plus = gainedExp <= 0 ? string.Empty : "+";
-			GUIUtility.RotateAroundPivot(-30,new Vector2(481*sScale,311*sScale));
+			GUIUtility.RotateAroundPivot(-30,canvas.MultiplyPoint(new Vector3(481,311,0)));
 			var estyle = expGainStyle;
 			if (gainedExp < 0) estyle = expLoseStyle;
 			strokeText(new Rect(480,310,50,50), plus+gainedExp, estyle, expGainLightStyle, 2);
-			GUIUtility.RotateAroundPivot(30,new Vector2(481*sScale,311*sScale));
+			GUIUtility.RotateAroundPivot(30,canvas.MultiplyPoint(new Vector3(481,311,0)));
 			// After two seconds the gain label and sparks stop drawing.
 			if (Time.time - _startExpTimer > 2)
 				_needExpAnim = false;
@@ -466,9 +466,10 @@ public class MainMenu : MonoBehaviour
 		}
 
 		if (!inTransition){
-			GUIUtility.RotateAroundPivot(-30,new Vector2(50,50));
+			Vector2 betaPivot = GUI.matrix.MultiplyPoint(new Vector3(50,50,0));
+			GUIUtility.RotateAroundPivot(-30,betaPivot);
 			GUI.DrawTexture(new Rect (0, 25, 100, 50), (Texture2D)Resources.Load ("Guis/HUD_BETA", typeof(Texture2D)));
-			GUIUtility.RotateAroundPivot(30,new Vector2(50,50));
+			GUIUtility.RotateAroundPivot(30,betaPivot);
 		}
 	}
 	
