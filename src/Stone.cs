@@ -85,7 +85,7 @@ public class Stone : MonoBehaviour {
 	public static Color getColorFor(string mname, Color c) {
 		if(mname.Contains("light")) {
 			return Color.magenta == c ?
-				new Color(.46f, .1f, .53f, 1) :
+				new Color (1.0f, .8f, .85f, 1f) :
 					Color.red == c ?
 				new Color(.956f, .480f, .480f, 1) :
 					Color.green == c ?
@@ -94,7 +94,7 @@ public class Stone : MonoBehaviour {
 		}
 
 		return Color.magenta == c ?
-			new Color (1.0f, .8f, .85f, 1f) :
+			new Color(.46f, .1f, .53f, 1) :
 				Color.red == c ?
 			new Color (.537f, .109f, .145f, 1) :
 				Color.green == c ?
