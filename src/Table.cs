@@ -46,9 +46,9 @@ public class Table : MonoBehaviour {
 	
 	public static void shuffle (object[] arr) {
 	 	for (var i = arr.Length - 1; i > 0; i-=1) {
-	 		// Random.Range with ints excludes the upper bound, so r is in [0, i-1] and an element
-	 		// never stays in place; index 0 is never chosen as i.
-	 		var r = Random.Range(0, i);
+	 		// Random.Range with ints excludes the upper bound, so r is in [0, i] and an element
+	 		// may stay in place; index 0 is never chosen as i.
+	 		var r = Random.Range(0, i + 1);
 	 		var tmp = arr[i];
 	 		arr[i] = arr[r];
 	 		arr[r] = tmp;
