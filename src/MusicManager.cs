@@ -63,8 +63,10 @@ public class MusicManager : MonoBehaviour
     {
         foreach (AudioSource audio in FindObjectsOfType(typeof(AudioSource)) as AudioSource[])
         {
-            // Music clips named battle and menu are skipped so SFX muting leaves them playing.
-            if (audio && audio.clip && audio.clip.name != "battle" && audio.clip.name != "menu")
+            // The music clips battle, menu, victory and defeat are skipped so SFX muting leaves them
+            // playing.
+            if (audio && audio.clip && audio.clip.name != "battle" && audio.clip.name != "menu"
+                && audio.clip.name != "victory" && audio.clip.name != "defeat")
                 if (on)
                     audio.volume = 1f;
                 else
