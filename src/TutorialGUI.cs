@@ -133,6 +133,7 @@ public partial class TutorialGUI : MonoBehaviour
         if (_step < 0)
         {
             _step = 0;
+            return;
         }
         // The page coming back starts at the hide height so it slides in instead of snapping.
         _currentPos[_step] = 1500;
