@@ -387,13 +387,12 @@ public class MainMenu : MonoBehaviour
 
 		// RotateAroundPivot works in screen pixels, so the canvas pivots go through the GUI matrix,
 		// with its screen scale and its centring and slide offsets.
-		Matrix4x4 canvas = GUI.matrix;
-
 		if (_needExpAnim){
 			levFXAng = (levFXAng+1)%360;
-			GUIUtility.RotateAroundPivot(levFXAng,canvas.MultiplyPoint(new Vector3(585,345,0)));
+			Vector2 glowPivot = GUI.matrix.MultiplyPoint(new Vector3(585,345,0));
+			GUIUtility.RotateAroundPivot(levFXAng,glowPivot);
 			GUI.DrawTexture(new Rect(485,245,200,200), (Texture2D)Resources.Load("Guis/hud_brilho", typeof(Texture2D)));
-			GUIUtility.RotateAroundPivot(-levFXAng,canvas.MultiplyPoint(new Vector3(585,345,0)));
+			GUIUtility.RotateAroundPivot(-levFXAng,glowPivot);
 		}
 
 		strokeText(new Rect(520,285,125,49), I18n.T("exp"), menuStyleMenor, menuStyleMenorStroke, 1);
@@ -418,11 +417,12 @@ public class MainMenu : MonoBehaviour
 		float gainedExp = victb-_lastExp;
 		if (_needExpAnim){
 			string plus = gainedExp <= 0 ? string.Empty : "+";
-			GUIUtility.RotateAroundPivot(-30,canvas.MultiplyPoint(new Vector3(481,311,0)));
+			Vector2 gainPivot = GUI.matrix.MultiplyPoint(new Vector3(481,311,0));
+			GUIUtility.RotateAroundPivot(-30,gainPivot);
 			var estyle = expGainStyle;
 			if (gainedExp < 0) estyle = expLoseStyle;
 			strokeText(new Rect(480,310,50,50), plus+gainedExp, estyle, expGainLightStyle, 2);
-			GUIUtility.RotateAroundPivot(30,canvas.MultiplyPoint(new Vector3(481,311,0)));
+			GUIUtility.RotateAroundPivot(30,gainPivot);
 			// After two seconds the gain label and sparks stop drawing.
 			if (Time.time - _startExpTimer > 2)
 				_needExpAnim = false;
