@@ -39,7 +39,7 @@ public partial class AIManager : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        if (_playing && Time.time - _start_time >= _time_to_play && MainMenu.onlyOnState(2) && _played == false)
+        if (_playing && Time.time - _start_time >= _time_to_play && MainMenu.onlyOnState((int)GUIStates.Battle) && _played == false)
         {
             _first_stone = table.getStone(pickMemory());
             StartCoroutine(table.selectStone(_first_stone.getIndex()));
@@ -47,7 +47,7 @@ public partial class AIManager : MonoBehaviour
             _play_delay = UnityEngine.Random.Range(_min_delay, _max_delay);
             _played = true;
         }
-        if (Time.time > _start_time + _play_delay + _time_to_play && _played && MainMenu.onlyOnState(2))
+        if (Time.time > _start_time + _play_delay + _time_to_play && _played && MainMenu.onlyOnState((int)GUIStates.Battle))
         {
             secondPlay(_first_stone);
             _playing = false;

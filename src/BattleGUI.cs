@@ -93,7 +93,7 @@ public class BattleGUI : MonoBehaviour {
 			
 			GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (450, 430, 60, 60),mapAnim[1]), checkP1);
 			GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (510, 430, 60, 60),mapAnim[1]), (Texture2D)Resources.Load ("Guis/HUD_seta_DE"));
-			if (MainMenu.onState(4))
+			if (MainMenu.onState((int)GUIStates.GameOver))
 				GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (550, 430, 60, 60),mapAnim[0]), checkP1);
 			
 		} else
@@ -118,7 +118,7 @@ public class BattleGUI : MonoBehaviour {
 			
 			GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (450, 430, 60, 60), mapAnim[3]), checkP2);
 			GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (395, 440, 60, 60), mapAnim[3]), (Texture2D) Resources.Load ("Guis/HUD_seta_DC"));
-			if (MainMenu.onState(4))
+			if (MainMenu.onState((int)GUIStates.GameOver))
 				GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (355, 460, 60, 60), mapAnim[2]),checkP2);
 		} else
 			mapCheck[3] = false;
@@ -129,7 +129,7 @@ public class BattleGUI : MonoBehaviour {
 		GUI.DrawTexture (new Rect (145, 5, 100, 50), (Texture2D)Resources.Load ("Guis/HUD_BETA", typeof(Texture2D)));
 	
 		if (GUI.Button (new Rect (715, 5, 100, 50), string.Empty, buttonStyle)) {
-			MainMenu.addState(16);
+			MainMenu.addState((int)GUIStates.Pause);
 			MainMenu.playButtonSound();
 		}
 		// Runs only when "player ready and table ready" changes. It starts a wait of 3 s, 6 s
@@ -156,7 +156,7 @@ public class BattleGUI : MonoBehaviour {
 				MainMenu.playButtonSound();
 				
 		}
-		if (!lastReady && Time.time > readyCooldown && MainMenu.onlyOnState(2)) {
+		if (!lastReady && Time.time > readyCooldown && MainMenu.onlyOnState((int)GUIStates.Battle)) {
 			GUI.DrawTexture (MainMenu.centerScaleRect(new Rect (110,540-360, 740, 180), showScale), (Texture2D)Resources.Load ("Guis/botao_asas", typeof(Texture2D)));
 			// The text waits until the zoom has nearly settled (below 1.1x).
 			if (showScale < 1.1f)

@@ -148,7 +148,7 @@ public partial class BattleManager : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        if (playing && GameManager.isPlayerReady() && MainMenu.onlyOnState(2))
+        if (playing && GameManager.isPlayerReady() && MainMenu.onlyOnState((int)GUIStates.Battle))
         {
             {
                 Players opponent = gameManager.getOtherPlayerID(turnPlayer);

@@ -26,7 +26,7 @@ public class CreditsGUI : MonoBehaviour {
 		start_sw_pos = new UnityScript.Lang.Array();
 	}
 	public virtual void creditsGUI() {
-		MainMenu.background(8);
+		MainMenu.background((int)GUIStates.Credits);
 		GUI.DrawTexture (new Rect (0, 0,  960, 540), (Texture2D) Resources.Load ("Guis/creditos_fundo", typeof(Texture2D)));
 		
 		GUI.DrawTexture (new Rect (0, 0,  960, 540), (Texture2D) Resources.Load ("Guis/creditos_dogtags", typeof(Texture2D)));
@@ -63,7 +63,7 @@ public class CreditsGUI : MonoBehaviour {
 	
 	
 	public virtual void Update () {
-		if (MainMenu.onlyOnState(8)) {
+		if (MainMenu.onlyOnState((int)GUIStates.Credits)) {
 			checkForSwipe();
 			checkArrows();
 			if (Input.GetKeyUp(KeyCode.Escape))

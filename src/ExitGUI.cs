@@ -31,7 +31,7 @@ public class ExitGUI : MonoBehaviour
 		if (GUI.Button(new Rect(237f, 345f, 200f, 40f), I18n.T("yes"), textStyle))
 			_gameManager.exit();
 		if (GUI.Button(new Rect(437f, 345f, 200f, 40f), I18n.T("no"), textStyle))
-			MainMenu.removeState(64);
+			MainMenu.removeState((int)GUIStates.Exit);
 		// Undoes the -7 degree turn about the same pivot so GUI drawn after this returns to the
 		// unrotated matrix.
 		GUIUtility.RotateAroundPivot(7f, pivot);

@@ -35,9 +35,9 @@ public class LearningCenter : MonoBehaviour {
 	}
 
 	public virtual void OnGUI() {
-		// Input is handled only while the 128 layer is on top, so Escape and the button are
+		// Input is handled only while the Tutorial layer is on top, so Escape and the button are
 		// ignored under other menus.
-		if(MainMenu.onTopLayer(128)) {
+		if(MainMenu.onTopLayer((int)GUIStates.Tutorial)) {
 			if(Input.GetKeyUp(KeyCode.Escape))
 				back();
 

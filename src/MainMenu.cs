@@ -222,7 +222,7 @@ public class MainMenu : MonoBehaviour
 	 */
 	static public void background(int state){
 		Matrix4x4 t = GUI.matrix;
-		if (inTransition && onState((int)state)){
+		if (inTransition && onState(state)){
 			// Shifts the background right by the share of the slide already done, e.g. halfway on
 			// a 1280-wide screen moves it 640 pixels.
 			GUI.matrix = Matrix4x4.TRS(new Vector3((transitionProgress/transitionTime)*Screen.width,0,0),Quaternion.identity,new Vector3(1,1,1));

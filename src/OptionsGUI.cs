@@ -11,12 +11,12 @@ public partial class OptionsGUI : MonoBehaviour
     public GUIStyle textStyle;
 
     /// <summary>
-    /// Draws the options screen over state 32; each mute row is an invisible button over the form,
-    /// with a strike texture drawn when that channel is muted.
+    /// Draws the options screen over the Options state; each mute row is an invisible button over
+    /// the form, with a strike texture drawn when that channel is muted.
     /// </summary>
     public virtual void optionsGUI()
     {
-        MainMenu.background(32);
+        MainMenu.background((int)GUIStates.Options);
         GUI.DrawTexture(new Rect(142, -135, 675, 675), ((Texture2D)(Resources.Load("Guis/option_form", typeof(Texture2D)))));
         if (GUI.Button(new Rect(214, 238, 300, 100), string.Empty, emptyStyle))
         {
@@ -45,7 +45,7 @@ public partial class OptionsGUI : MonoBehaviour
 
     public virtual void Update()
     {
-        if (MainMenu.onState(32) && Input.GetKeyUp(KeyCode.Escape))
+        if (MainMenu.onState((int)GUIStates.Options) && Input.GetKeyUp(KeyCode.Escape))
         {
             backs();
         }
@@ -57,13 +57,13 @@ public partial class OptionsGUI : MonoBehaviour
     /// </summary>
     public virtual void backs()
     {
-        if (MainMenu.onlyOnState(32))
+        if (MainMenu.onlyOnState((int)GUIStates.Options))
         {
             MainMenu.changeStateTo(GUIStates.MainMenu);
         }
         else
         {
-            MainMenu.removeState(32);
+            MainMenu.removeState((int)GUIStates.Options);
         }
     }
 

@@ -21,15 +21,15 @@ public partial class PauseGUI : MonoBehaviour
     {
         GameManager.setPlayerReady(false);
         wasPaused = true;
-        MainMenu.removeState(16);
+        MainMenu.removeState((int)GUIStates.Pause);
     }
 
     public virtual void pauseGUI()
     {
-        MainMenu.background(16);
+        MainMenu.background((int)GUIStates.Pause);
         // Buttons only respond while pause is the top layer, so an options screen opened over it
         // takes the clicks.
-        if (MainMenu.onTopLayer(16))
+        if (MainMenu.onTopLayer((int)GUIStates.Pause))
         {
             if (GUI.Button(new Rect(288, 122, 384, 96), I18n.T("resume"), buttonStyle))
             {
@@ -39,7 +39,7 @@ public partial class PauseGUI : MonoBehaviour
             if (GUI.Button(new Rect(288, 230, 384, 96), I18n.T("options"), buttonStyle))
             {
                 MainMenu.playButtonSound();
-                MainMenu.addState(32);
+                MainMenu.addState((int)GUIStates.Options);
             }
             if (GUI.Button(new Rect(288, 338, 384, 96), I18n.T("exit"), buttonStyle))
             {
@@ -55,11 +55,11 @@ public partial class PauseGUI : MonoBehaviour
     {
         // Escape must be pressed and released while pause is showing; without the key-down latch,
         // the key-up that closed options would also resume the game.
-        if (MainMenu.onState(32) == false && MainMenu.onState(16) && Input.GetKeyDown(KeyCode.Escape))
+        if (MainMenu.onState((int)GUIStates.Options) == false && MainMenu.onState((int)GUIStates.Pause) && Input.GetKeyDown(KeyCode.Escape))
         {
             enableResume = true;
         }
-        if (MainMenu.onState(32) == false && MainMenu.onState(16) && Input.GetKeyUp(KeyCode.Escape) && enableResume)
+        if (MainMenu.onState((int)GUIStates.Options) == false && MainMenu.onState((int)GUIStates.Pause) && Input.GetKeyUp(KeyCode.Escape) && enableResume)
         {
             enableResume = false;
             resume();

@@ -29,7 +29,7 @@ public partial class RanksGUI : MonoBehaviour
     public virtual void Update()
     {
         // Escape only leaves the rank list when no other screen is stacked on top.
-        if (MainMenu.onlyOnState(256))
+        if (MainMenu.onlyOnState((int)GUIStates.Ranks))
         {
             if (Input.GetKeyUp(KeyCode.Escape))
             {
@@ -40,7 +40,7 @@ public partial class RanksGUI : MonoBehaviour
 
     public virtual void ranksGUI()
     {
-        MainMenu.background(8);
+        MainMenu.background((int)GUIStates.Credits);
         touchControl();
         // The rank image is 3500 pixels tall inside a 960 by 540 view, so only scroll_position
         // moves it.

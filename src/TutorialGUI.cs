@@ -38,7 +38,7 @@ public partial class TutorialGUI : MonoBehaviour
 
     public virtual void Update()
     {
-        if (MainMenu.onState(128))
+        if (MainMenu.onState((int)GUIStates.Tutorial))
         {
             checkArrows();
             touchControl();
@@ -76,7 +76,7 @@ public partial class TutorialGUI : MonoBehaviour
 
     public virtual void tutorialGUI()
     {
-        MainMenu.background(128);
+        MainMenu.background((int)GUIStates.Tutorial);
         scroll_position = GUI.BeginScrollView(new Rect(0, 0, 960, 540), scroll_position, new Rect(0, 0, 1010, 1010), GUIStyle.none, GUIStyle.none);
         int i = 3;
         for (;i >= 0; --i)
