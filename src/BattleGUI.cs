@@ -52,11 +52,11 @@ public class BattleGUI : MonoBehaviour {
         // Map
 		GUI.DrawTexture (new Rect (280, 470-75, 400, 200), (Texture2D) Resources.Load ("Guis/mapas"));
 		
-		// Avatars below 2 use the "ally" strap, others "eixo"; avatar 4 overrides both.
+		// Avatars below 2 use the "ally" strap, others "eixo"; the badass avatar overrides both.
 		string medalha_1 = av1<2?"ally":"eixo";
-		if (av1 == 4) medalha_1 = "badass";
+		if (av1 == (int)AvatarType.badass) medalha_1 = "badass";
 		string medalha_2 = av2<2?"ally":"eixo";
-		if (av2 == 4) medalha_2 = "badass";
+		if (av2 == (int)AvatarType.badass) medalha_2 = "badass";
 		GUI.DrawTexture(new Rect(20, 10+turn1Smooth, 97, 388), (Texture2D) Resources.Load("Guis/strap_medalha_"+medalha_1, typeof(Texture2D)));
 		GUI.DrawTexture(new Rect(840, 10+turn2Smooth, 97, 388), (Texture2D) Resources.Load("Guis/strap_medalha_"+medalha_2, typeof(Texture2D)));
 		

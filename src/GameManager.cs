@@ -221,7 +221,7 @@ public class GameManager : MonoBehaviour
     public virtual Players playerStart()
     {
         int steps = battleManager.getStepsTaken();
-        Players who = (Players)(steps % 2 == 0 ? 0 : 1);
+        Players who = steps % 2 == 0 ? Players.P1 : Players.P2;
         if (who == Players.P2 && _game_mode == GameMode.Single)
             who = Players.CPU;
         return who;

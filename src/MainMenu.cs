@@ -264,19 +264,19 @@ public class MainMenu : MonoBehaviour
 		
 		// object.Equals with a boxed int only matches an int of the same value; any other value
 		// keeps the heavy texture.
-		if(object.Equals(pAvatar, 1)){
+		if(object.Equals(pAvatar, (int)AvatarType.infantry)){
 			imgString = "Guis/HUD_photo_infantry_"+sdir;
 			text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		}
-		else if(object.Equals(pAvatar, 2)){
+		else if(object.Equals(pAvatar, (int)AvatarType.panzer)){
 			imgString= "Guis/HUD_photo_panzer_"+sdir;
 			text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		}
-		else if(object.Equals(pAvatar, 3)){
+		else if(object.Equals(pAvatar, (int)AvatarType.smoker)){
 			imgString = "Guis/HUD_photo_pyro_"+sdir;
 			text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		}
-		else if (object.Equals(pAvatar, 4))
+		else if (object.Equals(pAvatar, (int)AvatarType.badass))
 		{
 			imgString = "Guis/HUD_photo_badass_" + sdir;
 			text = (Texture2D) Resources.Load(imgString, typeof (Texture2D));
@@ -289,16 +289,16 @@ public class MainMenu : MonoBehaviour
 		
 		Texture2D text = (Texture2D)Resources.Load("Guis/heavy", typeof(Texture2D));
 
-		if(object.Equals(pAvatar, 1)){
+		if(object.Equals(pAvatar, (int)AvatarType.infantry)){
 			text = (Texture2D)Resources.Load("Guis/infantry", typeof(Texture2D));
 		}
-		else if(object.Equals(pAvatar, 2)){
+		else if(object.Equals(pAvatar, (int)AvatarType.panzer)){
 			text = (Texture2D)Resources.Load("Guis/panzerfaust", typeof(Texture2D));
 		}
-		else if(object.Equals(pAvatar, 3)){
+		else if(object.Equals(pAvatar, (int)AvatarType.smoker)){
 			text = (Texture2D)Resources.Load("Guis/pyro", typeof(Texture2D));
 		}
-		else if (object.Equals(pAvatar, 4))
+		else if (object.Equals(pAvatar, (int)AvatarType.badass))
 		{
 			text = (Texture2D) Resources.Load("Guis/badass_soldier_of_doom", typeof(Texture2D));
 		}
@@ -371,7 +371,7 @@ public class MainMenu : MonoBehaviour
 
 		// Avatars 0 and 1 use the ally strap, 2 and 3 the axis strap, 4 its own.
 		string avStr = avatarType < 2 ? "ally" : "eixo";
-		if (avatarType == 4) avStr = "badass";
+		if (avatarType == (int)AvatarType.badass) avStr = "badass";
 
 		GUI.DrawTexture(new Rect(553,65,60,240), (Texture2D)Resources.Load("Guis/strap_medalha_"+avStr, typeof(Texture2D)));
 
@@ -382,7 +382,7 @@ public class MainMenu : MonoBehaviour
 
 		// The select frame covers only the four starting avatars; with the badass avatar no frame
 		// is drawn. Each slot is 74 pixels wide.
-		if (avatarType < 4)
+		if (avatarType < (int)AvatarType.badass)
 			GUI.DrawTexture(centerScaleRect(new Rect(549+(74*avatarType),446,72,72),oksize), (Texture2D)Resources.Load("Guis/hud_OK_select_char", typeof(Texture2D)));
 
 		// RotateAroundPivot works in screen pixels, so the canvas pivots go through the GUI matrix,

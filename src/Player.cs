@@ -91,8 +91,8 @@ public class Player : MonoBehaviour {
 	}
 
 	public virtual Color getColor() {
-		// Avatar 4 always shows magenta, whatever the saved colour is.
-		return avatar == 4 ? Color.magenta : color;
+		// The badass avatar always shows magenta, whatever the saved colour is.
+		return avatar == (int)AvatarType.badass ? Color.magenta : color;
 	}
 
 	public virtual Player setColor(Color color) {
