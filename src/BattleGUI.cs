@@ -134,8 +134,7 @@ public class BattleGUI : MonoBehaviour {
 		}
 		// Runs only when "player ready and table ready" changes. It starts a wait of 3 s, 6 s
 		// after a match, or 0 s when coming back from pause.
-		bool pReady = lastReady; 
-		if (pReady != (
+		if (lastReady != (
 			 GameManager.isPlayerReady() && 
 			matchingManager.isTableReady())
 		){

@@ -110,7 +110,7 @@ public class CreditsGUI : MonoBehaviour {
 		Touch swipe = Input.touches[i];
 		float swipeTime = Time.time - startTime;
 		Vector2 start = (Vector2) start_sw_pos[i];
-		float swipeDist = ((Vector2) swipe.position).y - start.y ; 
+		float swipeDist = swipe.position.y - start.y ; 
 		
 		if (couldBeSwipe && 
 				!(swipeTime >= maxSwipeTime) && 

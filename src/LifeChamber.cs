@@ -14,13 +14,10 @@ public class LifeChamber : MonoBehaviour {
 	/// and both tanks sit at y = 60 + 96 = 156.
 	/// </summary>
 	public virtual void Update () {
-		float currentWidth = lcamera.pixelWidth;
-		float currentHeight = lcamera.pixelHeight;
 		float scale = MainMenu.getScreenScale();
 		float deltaScreenWidth = -(scale * 960 - Screen.width) / 2;
 		float deltaScreenHeight = -(scale * 540 - Screen.height) / 2;
 		
-		float dragonWidth = 271 * scale - 110;
 		float taQuaseLa = deltaScreenWidth + 140 * scale;
 		float taQuaseLa2 = deltaScreenWidth + 820 * scale;
 		float taQuaseLa3 = deltaScreenHeight + 48 * scale;

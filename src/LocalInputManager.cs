@@ -39,8 +39,6 @@ public class LocalInputManager : MonoBehaviour
 
     public virtual Vector3 getPosition()
     {
-        Vector3 pos = new Vector3();
-        pos = Input.mousePosition;
-        return pos;
+        return Input.mousePosition;
     }
 }

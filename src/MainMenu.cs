@@ -475,8 +475,6 @@ public class MainMenu : MonoBehaviour
 	
 	public virtual void menuGUIButtons()
 	{
-		MainMenu self = this;
-
 		// Disables the buttons under a promotion or an overlaid screen. The alpha of 2 keeps them
 		// fully opaque despite GUI.enabled being false.
 		if (needLeveledGUI() || !onTopLayer((int)GUIStates.MainMenu)){
@@ -496,7 +494,7 @@ public class MainMenu : MonoBehaviour
 				// The poster stays three or four seconds; the float range can also give a value
 				// between.
 				startPoster = (long)(Time.time + UnityEngine.Random.Range(3,5));
-				self.checkColor();
+				checkColor();
 				gameManager.getPlayer(Players.P2).setID(Players.CPU);
 				gameManager.setGameMode(GameMode.Single);
 			}
@@ -508,7 +506,7 @@ public class MainMenu : MonoBehaviour
 			addState((int)GUIStates.Poster,true);
 			addState((int)GUIStates.Poster);
 			startPoster = (long)(Time.time + UnityEngine.Random.Range(3,5));
-			self.checkColor();
+			checkColor();
 			gameManager.getPlayer(Players.P2).setID(Players.P2);
 			gameManager.setGameMode(GameMode.Versus);
 		}
@@ -684,7 +682,7 @@ public class MainMenu : MonoBehaviour
 	static public float getScreenScale(){
 		// Fits the 960x540 canvas in the screen. A 1920x1200 screen gives 2: the width limits the
 		// scale.
-		float widthScale = (float)Screen.width/960f;
+		float widthScale = Screen.width/960f;
 		
 		if (540*widthScale > Screen.height)
 			widthScale = Screen.height/540f;
@@ -707,8 +705,8 @@ public class MainMenu : MonoBehaviour
 		
 		// Centres the scaled canvas; these offsets are the side bar sizes, e.g. 1920x1200 leaves
 		// 60 pixels top and bottom.
-		float transitionVectorX = (-(actualWidth - (float)Screen.width)/2);
-		float transitionVectorY = (-(actualHeight - (float)Screen.height)/2);
+		float transitionVectorX = (-(actualWidth - Screen.width)/2);
+		float transitionVectorY = (-(actualHeight - Screen.height)/2);
 		
 		Vector3 resize = new Vector3(fScale,fScale,1);
 		
@@ -738,8 +736,8 @@ public class MainMenu : MonoBehaviour
 		float actualHeight = fScale*540;
 		
 		
-		float transitionVectorX = (-(actualWidth - (float)Screen.width)/2);
-		float transitionVectorY = (-(actualHeight - (float)Screen.height)/2);
+		float transitionVectorX = (-(actualWidth - Screen.width)/2);
+		float transitionVectorY = (-(actualHeight - Screen.height)/2);
 		
 		Matrix4x4 t = GUI.matrix;
 		
@@ -862,11 +860,10 @@ public class MainMenu : MonoBehaviour
 	
 	static public Vector2 getTHeight(Texture2D texture, float width)
 	{
-		float sw = (float)Screen.width;
-		float sh = (float)Screen.height;
+		float sw = Screen.width;
 		
-		float tw = (float)texture.width;
-		float th = (float)texture.height;
+		float tw = texture.width;
+		float th = texture.height;
 		
 		float th_tw = th/tw;
 		
@@ -878,8 +875,8 @@ public class MainMenu : MonoBehaviour
 	}
 	static public void textureOnWidth(float x, float y, float width, Texture2D texture)
 	{
-		float sw = (float)Screen.width;
-		float sh = (float)Screen.height;
+		float sw = Screen.width;
+		float sh = Screen.height;
 		
 		float w = sw*(x/100);
 		float h = sh*(y/100);
@@ -895,19 +892,9 @@ public class MainMenu : MonoBehaviour
 			
 			GUI.matrix = Matrix4x4.identity;
 			
-			float fScale = getScreenScale();
+			float barWidth = Screen.width + 15 + 15;
 			
-			float actualHeight = fScale*Screen.height;
-			
-			float width = Screen.height;
-			
-			float transitionVectorY = (actualHeight - (float)Screen.height)/2;
-			
-			width = actualHeight;
-			
-			float barWidth = (float)Screen.width + 15 + 15;
-			
-			float barWidth2 = (float)Screen.height*.5f;
+			float barWidth2 = Screen.height*.5f;
 			float Hpos2 = Screen.height/2 - barWidth2/2;
 			
 			if (inTransition){

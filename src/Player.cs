@@ -51,11 +51,11 @@ public class Player : MonoBehaviour {
 		}
 
 		// A stored value of 0 means muted; any other value means on.
-		if((int)sfxSound == (int)0) {
+		if(sfxSound == 0) {
 			OptionsManager.muteSFX();
 		}
 
-		if((int)musicSound == 0) {
+		if(musicSound == 0) {
 			OptionsManager.muteMusic();
 		} else {
 			MusicManager.playBackgroundMusic();

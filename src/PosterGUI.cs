@@ -11,7 +11,7 @@ public partial class PosterGUI : MonoBehaviour
 
     public virtual void Awake()
     {
-        MainMenu mainMenu = (MainMenu)GetComponent<MainMenu>();
+        MainMenu mainMenu = GetComponent<MainMenu>();
         gameManager = mainMenu.gameManager;
         player = gameManager.getPlayer(Players.P1);
     }
