@@ -152,10 +152,10 @@ public partial class BattleManager : MonoBehaviour
         {
             {
                 Players opponent = gameManager.getOtherPlayerID(turnPlayer);
-                int dps0 = gameManager.getDPS(opponent);
+                int opponentDPS = gameManager.getDPS(opponent);
                 // The stronghold of the turn player takes the opponent's damage per second each
                 // physics step.
-                if (getStrongHold(turnPlayer).damage(dps0*Time.deltaTime))
+                if (getStrongHold(turnPlayer).damage(opponentDPS*Time.deltaTime))
                 {
                     playing = false;
                     StartCoroutine(destroyStrongHold(turnPlayer));

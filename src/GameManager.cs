@@ -64,7 +64,7 @@ public class GameManager : MonoBehaviour
     private GameMode _game_mode;
 
     static bool _playerReady = false;
-	static bool _TplayerReady = false;
+	static bool _playerReadyPending = false;
     #region References
 
     BattleManager battleManager;
@@ -308,13 +308,13 @@ public class GameManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Sets both flags together; the T flag also blocks repeated ready clicks in Update while the
+	/// Sets both flags together; the pending flag also blocks repeated ready clicks in Update while the
 	/// playerReady coroutine is pending.
 	/// </summary>
 	public static void setPlayerReady(bool ready)
 	{
 		_playerReady = ready;
-		_TplayerReady = ready;
+		_playerReadyPending = ready;
 	}
 
     public virtual void setGameMode(GameMode gm)
@@ -341,9 +341,9 @@ public class GameManager : MonoBehaviour
         // table from being readied during match feedback.
         if (MainMenu.onlyOnState((int)GUIStates.Battle) && Input.GetMouseButtonDown(0) && 
             !isPlayerReady() && matchingManager.isTableReady() && Time.time > _readyCooldown
-			&& !_TplayerReady)
+			&& !_playerReadyPending)
         {
-			_TplayerReady = true;
+			_playerReadyPending = true;
             StartCoroutine(matchingManager.playerReady());
         }
         // Clicks are ignored until the 5 second game-over animation has ended.

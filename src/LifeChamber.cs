@@ -18,12 +18,12 @@ public class LifeChamber : MonoBehaviour {
 		float deltaScreenWidth = -(scale * 960 - Screen.width) / 2;
 		float deltaScreenHeight = -(scale * 540 - Screen.height) / 2;
 		
-		float taQuaseLa = deltaScreenWidth + 140 * scale;
-		float taQuaseLa2 = deltaScreenWidth + 820 * scale;
-		float taQuaseLa3 = deltaScreenHeight + 48 * scale;
+		float leftTankX = deltaScreenWidth + 140 * scale;
+		float rightTankX = deltaScreenWidth + 820 * scale;
+		float tankY = deltaScreenHeight + 48 * scale;
 		
-		Vector3 vLeft = new Vector3(taQuaseLa, taQuaseLa3, lcamera.nearClipPlane + 1);
-		Vector3 vRight = new Vector3(taQuaseLa2, taQuaseLa3, lcamera.nearClipPlane + 1);
+		Vector3 vLeft = new Vector3(leftTankX, tankY, lcamera.nearClipPlane + 1);
+		Vector3 vRight = new Vector3(rightTankX, tankY, lcamera.nearClipPlane + 1);
 		tankEsquerdo.position = lcamera.ScreenToWorldPoint(vLeft);
 		tankDireito.position = lcamera.ScreenToWorldPoint(vRight);
 		tankEsquerdo.localScale = new Vector3(scale, scale, scale);

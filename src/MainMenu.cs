@@ -260,50 +260,50 @@ public class MainMenu : MonoBehaviour
 		// Default is the heavy photo, on the side asked for.
 		string imgString = "Guis/HUD_photo_heavy_"+sdir;
 		
-		Texture2D text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
+		Texture2D texture = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		
 		// object.Equals with a boxed int only matches an int of the same value; any other value
 		// keeps the heavy texture.
 		if(object.Equals(pAvatar, (int)AvatarType.infantry)){
 			imgString = "Guis/HUD_photo_infantry_"+sdir;
-			text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
+			texture = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		}
 		else if(object.Equals(pAvatar, (int)AvatarType.panzer)){
 			imgString= "Guis/HUD_photo_panzer_"+sdir;
-			text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
+			texture = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		}
 		else if(object.Equals(pAvatar, (int)AvatarType.smoker)){
 			imgString = "Guis/HUD_photo_pyro_"+sdir;
-			text = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
+			texture = (Texture2D)Resources.Load(imgString, typeof(Texture2D));
 		}
 		else if (object.Equals(pAvatar, (int)AvatarType.badass))
 		{
 			imgString = "Guis/HUD_photo_badass_" + sdir;
-			text = (Texture2D) Resources.Load(imgString, typeof (Texture2D));
+			texture = (Texture2D) Resources.Load(imgString, typeof (Texture2D));
 		}
 
-		return text;
+		return texture;
 	}
 
 	static public Texture2D getAvatarTextura(object pAvatar){
 		
-		Texture2D text = (Texture2D)Resources.Load("Guis/heavy", typeof(Texture2D));
+		Texture2D texture = (Texture2D)Resources.Load("Guis/heavy", typeof(Texture2D));
 
 		if(object.Equals(pAvatar, (int)AvatarType.infantry)){
-			text = (Texture2D)Resources.Load("Guis/infantry", typeof(Texture2D));
+			texture = (Texture2D)Resources.Load("Guis/infantry", typeof(Texture2D));
 		}
 		else if(object.Equals(pAvatar, (int)AvatarType.panzer)){
-			text = (Texture2D)Resources.Load("Guis/panzerfaust", typeof(Texture2D));
+			texture = (Texture2D)Resources.Load("Guis/panzerfaust", typeof(Texture2D));
 		}
 		else if(object.Equals(pAvatar, (int)AvatarType.smoker)){
-			text = (Texture2D)Resources.Load("Guis/pyro", typeof(Texture2D));
+			texture = (Texture2D)Resources.Load("Guis/pyro", typeof(Texture2D));
 		}
 		else if (object.Equals(pAvatar, (int)AvatarType.badass))
 		{
-			text = (Texture2D) Resources.Load("Guis/badass_soldier_of_doom", typeof(Texture2D));
+			texture = (Texture2D) Resources.Load("Guis/badass_soldier_of_doom", typeof(Texture2D));
 		}
 		
-		return text;
+		return texture;
 	}
 
 	public virtual bool needLeveledGUI(){
@@ -347,18 +347,18 @@ public class MainMenu : MonoBehaviour
 		Player p1 = gameManager.getPlayer(Players.P1);
 		int avatarType = p1.getAvatar();
 		
-		Texture2D text = getAvatarTextura(avatarType);
+		Texture2D texture = getAvatarTextura(avatarType);
 		
-		GUI.DrawTexture(new Rect(545,110,350,350), text);
+		GUI.DrawTexture(new Rect(545,110,350,350), texture);
 
 		int rank = p1.getRank();
 		
 		string rankT = I18n.T("rank_"+rank);
 		
-		float vict = p1.getLastExperience();
-		float victb = p1.getExperience();
+		float lastExperience = p1.getLastExperience();
+		float experience = p1.getExperience();
 		
-		int victc = GameManager.getNextRankExp(rank);
+		int nextRankExp = GameManager.getNextRankExp(rank);
 		
 		// The rank caption is drawn on its side: the inverse matrix swaps the offsets so that,
 		// after the -90 turn, the text keeps the canvas scale and slide offset. The matrix is
@@ -400,21 +400,21 @@ public class MainMenu : MonoBehaviour
 		GUI.DrawTexture(new Rect(520,320,125,49), (Texture2D)Resources.Load("Guis/profile_victories_color", typeof(Texture2D)));
 		// A gap between last and current experience starts a fresh two-second animation from the
 		// old value. This runs every frame while the gap stays.
-		if (vict != victb){
-			_lastExp = (int)vict;
+		if (lastExperience != experience){
+			_lastExp = (int)lastExperience;
 			_needExpAnim = true;
 			_startExpTimer = Time.time;
 		}
-		float toExp = victb;
+		float toExp = experience;
 		if (_needExpAnim)
-			toExp = Mathf.Lerp(_lastExp,victb,(Time.time - _startExpTimer)/2);
+			toExp = Mathf.Lerp(_lastExp,experience,(Time.time - _startExpTimer)/2);
 
 		// Bar fill share; a next-rank value of zero gives an infinite or undefined width.
-		float extransition = toExp/victc;
+		float extransition = toExp/nextRankExp;
 
 		GUI.DrawTexture(new Rect(525,325,115*extransition,39), (Texture2D)Resources.Load("Guis/barrinha_dourada_xp", typeof(Texture2D)));
 
-		float gainedExp = victb-_lastExp;
+		float gainedExp = experience-_lastExp;
 		if (_needExpAnim){
 			string plus = gainedExp <= 0 ? string.Empty : "+";
 			Vector2 gainPivot = GUI.matrix.MultiplyPoint(new Vector3(481,311,0));
@@ -428,7 +428,7 @@ public class MainMenu : MonoBehaviour
 				_needExpAnim = false;
 		}
 
-		GUI.Label(new Rect(520,320,125,49),Mathf.Floor(toExp)+"/"+victc, menuExpStyle);
+		GUI.Label(new Rect(520,320,125,49),Mathf.Floor(toExp)+"/"+nextRankExp, menuExpStyle);
 
 
 
@@ -894,8 +894,8 @@ public class MainMenu : MonoBehaviour
 			
 			float barWidth = Screen.width + 15 + 15;
 			
-			float barWidth2 = Screen.height*.5f;
-			float Hpos2 = Screen.height/2 - barWidth2/2;
+			float barHeight = Screen.height*.5f;
+			float barY = Screen.height/2 - barHeight/2;
 			
 			if (inTransition){
 			GUI.matrix = Matrix4x4.TRS(new Vector3((transitionProgress/transitionTime)*Screen.width,0,0),Quaternion.identity,new Vector3(1,1,1));
@@ -903,7 +903,7 @@ public class MainMenu : MonoBehaviour
 			GUI.matrix = Matrix4x4.TRS(Vector3.zero,Quaternion.identity,new Vector3(1,1,1));
 		}
 		
-		GUI.DrawTexture (new Rect (-15, Hpos2, barWidth, barWidth2), (Texture2D)Resources.Load("Guis/barra_superior",typeof(Texture2D)));
+		GUI.DrawTexture (new Rect (-15, barY, barWidth, barHeight), (Texture2D)Resources.Load("Guis/barra_superior",typeof(Texture2D)));
 		
 		return temp;
 	}
