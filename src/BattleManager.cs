@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
-#pragma warning disable 219
-#pragma warning disable 414
 [Serializable]
 public partial class BattleManager : MonoBehaviour
 {

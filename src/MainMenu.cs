@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang;
 
 /**
  * Controller for static user interfaces. Define which UIs (from menu, dialogs, and game pause)

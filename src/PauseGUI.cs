@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang;
-#pragma warning disable 219
-#pragma warning disable 414
 [Serializable]
 public partial class PauseGUI : MonoBehaviour
 {
