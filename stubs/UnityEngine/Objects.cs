@@ -174,8 +174,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         float unit { get { return 2 * orthographicSize / Screen.height; } }
 
         /// <summary>Screen point from the bottom left; z is the distance below the camera.</summary>
